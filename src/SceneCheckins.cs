@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Serializable type with no fields.
+/// </summary>
+[System.Serializable]
+public class SceneCheckins {
+}
