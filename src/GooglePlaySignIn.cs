@@ -34,9 +34,16 @@ public class GooglePlaySignIn : MonoBehaviour
 
 	void Awake()
 	{
+		Instance = this;
 	}
 	void Start()
 	{
+		multiplayerManager = new MultiplayerManager();
+		displayMsgs = new Dictionary<Statuses, string>();
+		displayMsgs[Statuses.TryingToConnectToRoom] = "Connecting to a room";
+		displayMsgs[Statuses.ConnectedToRoom] = "Waiting for players ";
+		// Kept across the load of scene 1, where MultiplayerManagerHolder takes the listener.
+		UnityEngine.Object.DontDestroyOnLoad(gameObject);
 	}
 
 	/// <summary>

@@ -54,6 +54,7 @@ public class UnitController : MonoBehaviour
     }
     public void BeginSendingPlayerUpdates()
     {
+        StartCoroutine(SendPlayerPosition());
     }
 
     /// <summary>
@@ -177,6 +178,7 @@ public class UnitController : MonoBehaviour
         }
 
         InputAction ia = new InputAction(MultiplayerManagerHolder.Instance.pd, action);
+        MultiplayerManagerHolder.Instance.SendAllClients(ia);
     }
 
     public bool inAttackCooldown;
