@@ -22,7 +22,7 @@ public class EnemyPrisonerController : MonoBehaviour
     public bool hitByPlayerCausedCapture;
 
     // A share of the game speed, and the reach and cooldown of its attack.
-    public float runSpeedFactor = 0.8f;
+    public float runSpeedFactor = 0.5f;
     public float attackReach = 1f;
     public float attackCooldown = 2f;
     public float knockDownTime = 3f;
