@@ -167,7 +167,7 @@ public static class Program
 		}
 		foreach (Text text in active.Select(o => o.GetComponent<Text>()).Where(t => t != null && t.enabled))
 		{
-			Console.WriteLine("  text " + text.name + ": " + text.text);
+			Console.WriteLine("  text " + text.name + ": " + text.text.Replace("\r", "").Replace("\n", "\\n"));
 		}
 	}
 }
