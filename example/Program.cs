@@ -33,6 +33,12 @@ public static class Program
 		Stopwatch clock = Stopwatch.StartNew();
 		for (long frames = 1; ; frames++)
 		{
+			Engine.Frame();
+			long ahead = (long)(frames * Engine.frameTime * 1000) - clock.ElapsedMilliseconds;
+			if (ahead > 0)
+			{
+				Thread.Sleep((int)ahead);
+			}
 			if (waitFrames > 0)
 			{
 				waitFrames--;
@@ -49,16 +55,10 @@ public static class Program
 					return;
 				}
 			}
-			Engine.Frame();
-			long ahead = (long)(frames * Engine.frameTime * 1000) - clock.ElapsedMilliseconds;
-			if (ahead > 0)
-			{
-				Thread.Sleep((int)ahead);
-			}
 		}
 	}
 
-	/// <summary>Runs one command between frames; false on quit.</summary>
+	/// <summary>Runs one command after a frame; false on quit.</summary>
 	static bool Command(string line)
 	{
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
