@@ -148,8 +148,8 @@ namespace UnityEngine
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
-		/// <summary>Making an object active wakes its scripts that have not woken; an inactive parent
-		/// hides its children.</summary>
+		/// <summary>Making an object active wakes its scripts that have not woken, making it inactive
+		/// stops their coroutines; an inactive parent hides its children.</summary>
 		public void SetActive(bool value)
 		{
 			bool was = activeInHierarchy;
@@ -157,6 +157,10 @@ namespace UnityEngine
 			if (!was && activeInHierarchy)
 			{
 				Engine.Activated(this);
+			}
+			else if (was && !activeInHierarchy)
+			{
+				Engine.Deactivated(this);
 			}
 		}
 
