@@ -54,7 +54,6 @@ namespace UnityEngine.EventSystems
 {
 	public class PointerEventData
 	{
-		public Vector2 position;
 	}
 
 	public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
