@@ -224,7 +224,7 @@ public class ButtonHandler : MonoBehaviour, IPointerClickHandler, IPointerDownHa
 	private void MovementDown(){
 		if (thisButtonType == ButtonType.Up || thisButtonType == ButtonType.Right || thisButtonType == ButtonType.Down || thisButtonType == ButtonType.Left) {
 			activeMoveButton = thisButtonType;
-			// Only the press is sent to other players; the release at OnPointerUp sends nothing.
+			// The press is sent to other players here; the release is sent at OnPointerUp.
 			UnitController.Instance.SendInputToOtherPlayers (string.Empty, thisButtonType);
 		}
 	}
@@ -234,6 +234,9 @@ public class ButtonHandler : MonoBehaviour, IPointerClickHandler, IPointerDownHa
 	}
 
 	private void MovementUp(){
+		if (thisButtonType == ButtonType.Up || thisButtonType == ButtonType.Right || thisButtonType == ButtonType.Down || thisButtonType == ButtonType.Left) {
+			UnitController.Instance.SendInputToOtherPlayers ("N", thisButtonType);
+		}
 		activeMoveButton = ButtonType.Default;
 	}
 }

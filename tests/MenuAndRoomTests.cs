@@ -202,6 +202,7 @@ public class MenuAndRoomTests : Play, IDisposable
 		Engine.PointerDown(Find("Up"));
 		Assert.True(Until(() => Got<InputAction>().Any(a => a.action == InputAction.Action.Up && a.pd.participantId == Self)));
 		Engine.PointerUp(Find("Up"));
+		Assert.True(Until(() => Got<InputAction>().Any(a => a.action == InputAction.Action.NUp && a.pd.participantId == Self)));
 		Transform opponent = Others[0].transform;
 		peer.Send(new PlayerUpdateAction(peer.Pd, 30, 1, 0));
 		Assert.True(Until(() => Math.Abs(opponent.position.x - 30) < 0.1f && opponent.position.y == 1));
