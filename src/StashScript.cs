@@ -41,9 +41,8 @@ public class StashScript : MonoBehaviour {
 				}
 			}
 		} else if (checkingForFinishClick) {
-			// Every click after the reward runs these steps, because checkingForFinishClick is
-			// never cleared here.
 			if (Input.GetMouseButtonDown (0)) {
+				checkingForFinishClick = false;
 				GameController.Instance.veil.enabled = false;
 				GameController.Instance.ShowEndGameDialogs ();
 				bottomPanel.SetActive (false);

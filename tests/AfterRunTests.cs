@@ -142,6 +142,11 @@ public class AfterRunTests : Play
 		Assert.True(Shown("EndGameDialog"));
 		Assert.False(Shown("StashPanel"));
 		Assert.Equal(found, PlayerPrefs.GetInt("coins"));
+		Click("WatchAd");
+		Engine.MouseClick(new Vector2(10, 400));
+		Run(0.1f);
+		Assert.Equal("You've been rewarded with 20 coins!", Text("BottomPanelText"));
+		Assert.True(Shown("BottomPanel"));
 	}
 
 	[Fact]
