@@ -156,14 +156,35 @@ public static class Program
 
 	static int Frames(string seconds) { return (int)Math.Round(Number(seconds) / Engine.frameTime); }
 
-	/// <summary>Each active object with its position, then each active text.</summary>
+	/// <summary>
+	/// Each active object with its position (and a camera's size, the z angle when rotated, "hidden"
+	/// when its sprite or image is off), then each active text.
+	/// </summary>
 	static void Show()
 	{
 		Console.WriteLine("scene " + SceneManager.GetActiveScene().name);
 		GameObject[] active = Engine.Objects.Where(o => o.activeInHierarchy).ToArray();
 		foreach (GameObject go in active)
 		{
-			Console.WriteLine("  " + go.name + " " + go.transform.position);
+			string line = "  " + go.name + " " + go.transform.position;
+			Camera camera = go.GetComponent<Camera>();
+			if (camera != null)
+			{
+				line += " size " + camera.orthographicSize.ToString("F2", CultureInfo.InvariantCulture);
+			}
+			Quaternion q = go.transform.rotation;
+			double z = Math.Atan2(2 * (q.x * q.y + q.w * q.z), q.w * q.w - q.x * q.x + q.y * q.y - q.z * q.z) * 180 / Math.PI;
+			if (Math.Abs(z) >= 0.05)
+			{
+				line += " z " + z.ToString("F1", CultureInfo.InvariantCulture);
+			}
+			SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
+			Image image = go.GetComponent<Image>();
+			if ((sprite != null && !sprite.enabled) || (image != null && !image.enabled))
+			{
+				line += " hidden";
+			}
+			Console.WriteLine(line);
 		}
 		foreach (Text text in active.Select(o => o.GetComponent<Text>()).Where(t => t != null && t.enabled))
 		{
