@@ -24,7 +24,7 @@ public class StashScript : MonoBehaviour {
 	void Update () {
 		if (checkingForOpen) {
 			if (Input.GetMouseButtonDown (0)) {
-				RaycastHit2D hit = Physics2D.Raycast (Camera.main.transform.position, Input.mousePosition);
+				RaycastHit2D hit = Physics2D.Raycast (Camera.main.ScreenToWorldPoint (Input.mousePosition), Vector2.zero);
 				// Clicks only count once they hit the object named "Barrel"; clearing
 				// checkingForOpen right away means the reward is paid once per activation.
 				if (hit && hit.transform.gameObject.name == "Barrel") {

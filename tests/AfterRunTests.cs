@@ -132,6 +132,9 @@ public class AfterRunTests : Play
 		Assert.NotEqual(tilt, barrel.transform.rotation.z);
 		Engine.MouseClick(new Vector2(300, 100));
 		Run(0.1f);
+		Assert.False(Shown("StashPanel"));
+		Engine.MouseClick(new Vector2(960, 540));
+		Run(0.1f);
 		int found = PlayerPrefs.GetInt("coins");
 		Assert.InRange(found, 5, 10);
 		Assert.Equal("Found " + found + " coins!", Text("StashRewardText"));

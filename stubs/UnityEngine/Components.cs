@@ -25,6 +25,13 @@ namespace UnityEngine
 			Vector3 d = position - transform.position;
 			return new Vector3(d.x / (2 * orthographicSize * aspect) + 0.5f, d.y / (2 * orthographicSize) + 0.5f, d.z);
 		}
+
+		/// <summary>For an orthographic view of a 1920 by 1080 screen: the world point under that
+		/// pixel, position.z in front of the camera.</summary>
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			return transform.position + new Vector3((position.x / 1080 - aspect / 2) * 2 * orthographicSize, (position.y / 1080 - 0.5f) * 2 * orthographicSize, position.z);
+		}
 	}
 
 	public class Texture : Object { }
