@@ -86,9 +86,6 @@ public class GooglePlaySignIn : MonoBehaviour
 			if (success == true)
 			{
 				UnityEngine.Debug.Log("Authenticated");
-			}
-			else
-			{
 				signInButton.SetActive(false);
 			}
 		});

@@ -121,14 +121,14 @@ public class MenuAndRoomTests : Play, IDisposable
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
-	public void SignInLogsOrHidesTheButton(bool refuses)
+	public void SignInLogsAndHidesTheButtonOnlyOnSuccess(bool refuses)
 	{
 		Load(0);
 		Social.localUser.refuses = refuses;
 		Click("SignIn");
 		Assert.Contains("Trying to sign in", log.ToString());
 		Assert.Equal(!refuses, log.ToString().Contains("Authenticated"));
-		Assert.Equal(!refuses, GameObject.Find("SignIn") != null);
+		Assert.Equal(refuses, GameObject.Find("SignIn") != null);
 	}
 
 	[Fact]
