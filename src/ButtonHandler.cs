@@ -85,9 +85,8 @@ public class ButtonHandler : MonoBehaviour, IPointerClickHandler, IPointerDownHa
 				PlayerSkillsDialog.Instance.buttonToBeConfirmedGO = this.gameObject;
 			} else {
 				PlayerSkillsDialog.Instance.confirmPromptText.gameObject.SetActive (true);
-				// This branch also covers a skill already at level 4, where the message still says
-				// gold is short.
-				PlayerSkillsDialog.Instance.confirmPromptText.text = "Not enough gold. You have " + PlayerPrefs.GetInt ("coins").ToString() + "/" + (GameController.Instance.strengthCost * (PlayerPrefs.GetInt ("strength") + 1)).ToString () + ". Earn more in-game.";
+				// This branch also covers a skill already at level 4, which it shows as maxed.
+				PlayerSkillsDialog.Instance.confirmPromptText.text = PlayerPrefs.GetInt ("strength") >= 4 ? "Skill Maxed" : "Not enough gold. You have " + PlayerPrefs.GetInt ("coins").ToString() + "/" + (GameController.Instance.strengthCost * (PlayerPrefs.GetInt ("strength") + 1)).ToString () + ". Earn more in-game.";
 				PlayerSkillsDialog.Instance.confirmButton.SetActive (false);
 			}
 			// Refreshes the dialog so the shown levels and costs match PlayerPrefs after each
@@ -105,7 +104,7 @@ public class ButtonHandler : MonoBehaviour, IPointerClickHandler, IPointerDownHa
 				PlayerSkillsDialog.Instance.buttonToBeConfirmedGO = this.gameObject;
 			} else {
 				PlayerSkillsDialog.Instance.confirmPromptText.gameObject.SetActive (true);
-				PlayerSkillsDialog.Instance.confirmPromptText.text = "Not enough gold. You have " + PlayerPrefs.GetInt ("coins").ToString() + "/" + (GameController.Instance.staminaCost * (PlayerPrefs.GetInt ("stamina") + 1)).ToString () + ". Earn more in-game.";
+				PlayerSkillsDialog.Instance.confirmPromptText.text = PlayerPrefs.GetInt ("stamina") >= 4 ? "Skill Maxed" : "Not enough gold. You have " + PlayerPrefs.GetInt ("coins").ToString() + "/" + (GameController.Instance.staminaCost * (PlayerPrefs.GetInt ("stamina") + 1)).ToString () + ". Earn more in-game.";
 				PlayerSkillsDialog.Instance.confirmButton.SetActive (false);
 			}
 			PlayerSkillsDialog.Instance.InitializeSkills ();
@@ -121,7 +120,7 @@ public class ButtonHandler : MonoBehaviour, IPointerClickHandler, IPointerDownHa
 				PlayerSkillsDialog.Instance.buttonToBeConfirmedGO = this.gameObject;
 			} else {
 				PlayerSkillsDialog.Instance.confirmPromptText.gameObject.SetActive (true);
-				PlayerSkillsDialog.Instance.confirmPromptText.text = "Not enough gold. You have " + PlayerPrefs.GetInt ("coins").ToString() + "/" + (GameController.Instance.speedCost * (PlayerPrefs.GetInt ("speed") + 1)).ToString () + ". Earn more in-game.";
+				PlayerSkillsDialog.Instance.confirmPromptText.text = PlayerPrefs.GetInt ("speed") >= 4 ? "Skill Maxed" : "Not enough gold. You have " + PlayerPrefs.GetInt ("coins").ToString() + "/" + (GameController.Instance.speedCost * (PlayerPrefs.GetInt ("speed") + 1)).ToString () + ". Earn more in-game.";
 				PlayerSkillsDialog.Instance.confirmButton.SetActive (false);
 			}
 			PlayerSkillsDialog.Instance.InitializeSkills ();
@@ -137,7 +136,7 @@ public class ButtonHandler : MonoBehaviour, IPointerClickHandler, IPointerDownHa
 				PlayerSkillsDialog.Instance.buttonToBeConfirmedGO = this.gameObject;
 			} else {
 				PlayerSkillsDialog.Instance.confirmPromptText.gameObject.SetActive (true);
-				PlayerSkillsDialog.Instance.confirmPromptText.text = "Not enough gold. You have " + PlayerPrefs.GetInt ("coins").ToString() + "/" + (GameController.Instance.luckCost * (PlayerPrefs.GetInt ("luck") + 1)).ToString () + ". Earn more in-game.";
+				PlayerSkillsDialog.Instance.confirmPromptText.text = PlayerPrefs.GetInt ("luck") >= 4 ? "Skill Maxed" : "Not enough gold. You have " + PlayerPrefs.GetInt ("coins").ToString() + "/" + (GameController.Instance.luckCost * (PlayerPrefs.GetInt ("luck") + 1)).ToString () + ". Earn more in-game.";
 				PlayerSkillsDialog.Instance.confirmButton.SetActive (false);
 			}
 			PlayerSkillsDialog.Instance.InitializeSkills ();

@@ -170,7 +170,7 @@ public class AfterRunTests : Play
 	[Theory]
 	[InlineData("Stamina", 2, 300, "Increase stamina to level 3 for 300 gold?", "Upgrade  \r\n 300")]
 	[InlineData("Luck", 1, 199, "Not enough gold. You have 199/200. Earn more in-game.", "Upgrade  \r\n 200")]
-	[InlineData("Speed", 4, 1000, "Not enough gold. You have 1000/500. Earn more in-game.", "Skill Maxed")]
+	[InlineData("Speed", 4, 1000, "Skill Maxed", "Skill Maxed")]
 	public void SkillPriceCapAndShortfall(string skill, int level, int coins, string prompt, string label)
 	{
 		PlayerPrefs.SetInt(skill.ToLower(), level);
