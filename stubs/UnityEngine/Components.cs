@@ -30,7 +30,7 @@ namespace UnityEngine
 		/// pixel, position.z in front of the camera.</summary>
 		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{
-			return transform.position + new Vector3((position.x / 1080 - aspect / 2) * 2 * orthographicSize, (position.y / 1080 - 0.5f) * 2 * orthographicSize, position.z);
+			return transform.position + new Vector3((position.x / 1920 - 0.5f) * 2 * orthographicSize * aspect, (position.y / 1080 - 0.5f) * 2 * orthographicSize, position.z);
 		}
 	}
 
