@@ -227,7 +227,7 @@ public class GE_Elementals_Demo : MonoBehaviour {
         
         m_ParticleName = m_CurrentCategory[m_CurrentParticleIndex].name;
         // Display is one-based, e.g. index 0 of 5 shows "(1/5)".
-        m_Particle.text = "(" + ((int)(m_CurrentParticleIndex + 1)).ToString() + "/" + m_CurrentCategory.Length.ToString() + ") " + m_ParticleName;
+        m_Particle.text = "(" + (m_CurrentParticleIndex + 1).ToString() + "/" + m_CurrentCategory.Length.ToString() + ") " + m_ParticleName;
         
         if(m_CurrentParticle != null)
         {

@@ -71,8 +71,7 @@ public class GooglePlaySignIn : MonoBehaviour
 			// Set before sending, so this runs once and all three waiting coroutines end.
 			doneWaiting = true;
 			SceneAction sceneAction = new SceneAction(1);
-			object obj = (object)sceneAction;
-			SendAllClients(obj);
+			SendAllClients(sceneAction);
 
 			// Loaded here as well as on the peers that receive the SceneAction.
 			SceneManager.LoadScene(1);

@@ -39,16 +39,12 @@ public class MultiplayerManagerHolder : MonoBehaviour
 		GameObject go = UnitSpawner.Instance.SpawnUnit(cd);
 		go.AddComponent<UnitController>();
 
-		BinaryFormatter bf = new BinaryFormatter();
-
-		object obj = cd;
 		// Reliable sends. Peers spawn an opponent unit from the CharacterData and count the
 		// SceneCheckins.
-		SendAllClients(obj);
+		SendAllClients(cd);
 
 		SceneCheckins sc = new SceneCheckins();
-		object obj2 = sc;
-		SendAllClients(obj2);
+		SendAllClients(sc);
 
 	}
 	CharacterData CreateMyCharacterData()
@@ -94,8 +90,7 @@ public class MultiplayerManagerHolder : MonoBehaviour
 			gameStarted = true;
 
 			StartGameAction sga = new StartGameAction();
-			object obj = (object)sga;
-			SendAllClients(obj);
+			SendAllClients(sga);
 
 			GameController.Instance.StartGame();
 		}

@@ -89,7 +89,7 @@ public class UnitController : MonoBehaviour
                 {
                 // Steering speed is the forward speed plus 0.5 per "speed" upgrade level, e.g.
                 // speed 2 with level 3 gives 3.5 units per second.
-                transform.Translate(new Vector3(0, (float)(GameController.Instance.speed + 0.5f * PlayerPrefs.GetInt("speed")), 0) * Time.deltaTime);
+                transform.Translate(new Vector3(0, GameController.Instance.speed + 0.5f * PlayerPrefs.GetInt("speed"), 0) * Time.deltaTime);
                 }
 
         
@@ -98,7 +98,7 @@ public class UnitController : MonoBehaviour
             {
                 if (transform.position.y > GameController.Instance.minY)
                 {
-                transform.Translate(new Vector3(0, (float)(-GameController.Instance.speed - 0.5f * PlayerPrefs.GetInt("speed")), 0) * Time.deltaTime);
+                transform.Translate(new Vector3(0, -GameController.Instance.speed - 0.5f * PlayerPrefs.GetInt("speed"), 0) * Time.deltaTime);
                 }
 
 
@@ -107,7 +107,7 @@ public class UnitController : MonoBehaviour
             {
                 if (transform.position.x < maxX)
                 {
-                    transform.Translate(new Vector3((float)(GameController.Instance.speed + 0.5f * PlayerPrefs.GetInt("speed")), 0, 0) * Time.deltaTime);
+                    transform.Translate(new Vector3(GameController.Instance.speed + 0.5f * PlayerPrefs.GetInt("speed"), 0, 0) * Time.deltaTime);
                 }
 
 
@@ -118,7 +118,7 @@ public class UnitController : MonoBehaviour
                 {
                     // The base speed is negated too, so left steering at least cancels the
                     // automatic forward drift from Update.
-                    transform.Translate(new Vector3((float)(-GameController.Instance.speed - 0.5f * PlayerPrefs.GetInt("speed")), 0, 0) * Time.deltaTime);
+                    transform.Translate(new Vector3(-GameController.Instance.speed - 0.5f * PlayerPrefs.GetInt("speed"), 0, 0) * Time.deltaTime);
                 }
 
 

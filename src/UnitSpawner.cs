@@ -152,7 +152,7 @@ public class UnitSpawner : MonoBehaviour
 
     public GameObject SpawnPrisoner(string shirtColor, string gender, string hairColor, string styleNumber)
     {
-        GameObject unit = Instantiate(Resources.Load("Prefabs/Units/Prisoners/" + shirtColor.ToString(), typeof(GameObject))) as GameObject;
+        GameObject unit = Instantiate(Resources.Load("Prefabs/Units/Prisoners/" + shirtColor, typeof(GameObject))) as GameObject;
 
         GameObject head = unit.GetComponent<UnitRenderController>().InitializeHead(gender, hairColor, styleNumber);
         GameObject legs = unit.GetComponent<UnitRenderController>().InitializeLegs();
