@@ -69,7 +69,7 @@ public class UnitRenderController : MonoBehaviour
 
     }
 
-    public GameObject InitializeArms()
+    public GameObject InitializeLegs()
     {
         GameObject unit = Instantiate(Resources.Load("Prefabs/Legs/Legs", typeof(GameObject))) as GameObject;
         unit.transform.position = legPosition.position;
@@ -77,7 +77,7 @@ public class UnitRenderController : MonoBehaviour
         return unit;
     }
 
-    public GameObject InitializeLegs()
+    public GameObject InitializeArms()
     {
         GameObject unit = Instantiate(Resources.Load("Prefabs/Arms/Arms", typeof(GameObject))) as GameObject;
         unit.transform.position = armPosition.position;

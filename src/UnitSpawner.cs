@@ -128,12 +128,12 @@ public class UnitSpawner : MonoBehaviour
         string styleNumber = "0";
 
         GameObject head = unit.GetComponent<UnitRenderController>().InitializeHead(gender, hairColor, styleNumber);
-        GameObject legs = unit.GetComponent<UnitRenderController>().InitializeLegs();
         GameObject arms = unit.GetComponent<UnitRenderController>().InitializeArms();
+        GameObject legs = unit.GetComponent<UnitRenderController>().InitializeLegs();
         GameObject hat = unit.GetComponent<UnitRenderController>().InitializeHat();
 
-        arms.transform.SetParent(unit.transform);
         legs.transform.SetParent(unit.transform);
+        arms.transform.SetParent(unit.transform);
         head.transform.SetParent(unit.transform);
         hat.transform.SetParent(unit.transform);
 
@@ -155,12 +155,12 @@ public class UnitSpawner : MonoBehaviour
         GameObject unit = Instantiate(Resources.Load("Prefabs/Units/Prisoners/" + shirtColor, typeof(GameObject))) as GameObject;
 
         GameObject head = unit.GetComponent<UnitRenderController>().InitializeHead(gender, hairColor, styleNumber);
-        GameObject legs = unit.GetComponent<UnitRenderController>().InitializeLegs();
         GameObject arms = unit.GetComponent<UnitRenderController>().InitializeArms();
+        GameObject legs = unit.GetComponent<UnitRenderController>().InitializeLegs();
 
 
-        arms.transform.SetParent(unit.transform);
         legs.transform.SetParent(unit.transform);
+        arms.transform.SetParent(unit.transform);
         head.transform.SetParent(unit.transform);
 
         head.transform.Translate(new Vector3(0, 0.15f, 0));
@@ -177,12 +177,12 @@ public class UnitSpawner : MonoBehaviour
         GameObject unit = Instantiate(Resources.Load("Prefabs/Units/Prisoners/" + cd.shirtColor, typeof(GameObject))) as GameObject;
 
         GameObject head = unit.GetComponent<UnitRenderController>().InitializeHead(cd.gender, cd.hairColor, cd.styleNumber);
-        GameObject legs = unit.GetComponent<UnitRenderController>().InitializeLegs();
         GameObject arms = unit.GetComponent<UnitRenderController>().InitializeArms();
+        GameObject legs = unit.GetComponent<UnitRenderController>().InitializeLegs();
 
 
-        arms.transform.SetParent(unit.transform);
         legs.transform.SetParent(unit.transform);
+        arms.transform.SetParent(unit.transform);
         head.transform.SetParent(unit.transform);
 
         head.transform.Translate(new Vector3(0, 0.15f, 0));
