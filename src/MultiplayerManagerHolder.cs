@@ -50,12 +50,12 @@ public class MultiplayerManagerHolder : MonoBehaviour
 	CharacterData CreateMyCharacterData()
 	{
 		string shirtColor = UnitSpawner.Instance.shirtColors[UnityEngine.Random.Range(0, UnitSpawner.Instance.shirtColors.Length)];
-		int hairColor = UnityEngine.Random.Range(0, UnitSpawner.Instance.hairColors.Length);
+		int hairColorIndex = UnityEngine.Random.Range(0, UnitSpawner.Instance.hairColors.Length);
 
-		string hairColorKey = string.Empty;
-		string boosterType = "0";
+		string gender = string.Empty;
+		string styleNumber = "0";
 
-		CharacterData cd = new CharacterData(pd, shirtColor, hairColorKey, UnitSpawner.Instance.hairColors[hairColor], boosterType);
+		CharacterData cd = new CharacterData(pd, shirtColor, gender, UnitSpawner.Instance.hairColors[hairColorIndex], styleNumber);
 		return cd;
 	}
 	public void SendAllClients(object obj)

@@ -239,12 +239,12 @@ public class PlatformRegenerator : MonoBehaviour
 					shirttype = EnemyPrisonerController.ShirtType.Red;
 				}
 
-				string shirtColor = string.Empty;
+				string gender = string.Empty;
 				string hairColor = UnitSpawner.Instance.hairColors[UnityEngine.Random.Range(0, UnitSpawner.Instance.hairColors.Length)];
-				string boosterType = "0";
+				string styleNumber = "0";
 
-				// The shirt type name goes in as the first argument, with an empty shirt color.
-				GameObject enemy = UnitSpawner.Instance.SpawnPrisoner(shirttype.ToString(), shirtColor, hairColor, boosterType);
+				// The shirt type name goes in as the first argument, with an empty gender.
+				GameObject enemy = UnitSpawner.Instance.SpawnPrisoner(shirttype.ToString(), gender, hairColor, styleNumber);
 				SquareInfo squareInfo = hexChunk.GetRandomSquare();
 				enemy.transform.position = new Vector3(squareInfo.worldPosition.x, squareInfo.worldPosition.y, 0);
 				EnemyPrisonerController epc = enemy.AddComponent<EnemyPrisonerController>();
