@@ -89,10 +89,9 @@ public class GE_Elementals_Demo : MonoBehaviour {
             }
             else if(Input.GetMouseButtonUp(0))
             {
-                // Despite the name this is a plain distance: a click moving under 5 pixels counts
-                // as a click.
-                float sqrMagnitude = Vector2.Distance(Input.mousePosition, m_PreviousMousePosition);
-                if(sqrMagnitude < 5f)
+                // A click moving under 5 pixels counts as a click.
+                float distance = Vector2.Distance(Input.mousePosition, m_PreviousMousePosition);
+                if(distance < 5f)
                 {
                     ShowParticle();
                 }

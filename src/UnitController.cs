@@ -129,12 +129,12 @@ public class UnitController : MonoBehaviour
     /// A "N" value picks the N-prefixed variant of each direction; any other button type leaves
     /// Action.Default.
     /// </summary>
-    public void SendInputToOtherPlayers(string n, ButtonHandler.ButtonType buttonType)
+    public void SendInputToOtherPlayers(string prefix, ButtonHandler.ButtonType buttonType)
     {
         InputAction.Action action = InputAction.Action.Default;
         if (buttonType == ButtonHandler.ButtonType.Up)
         {
-            if (n == "N")
+            if (prefix == "N")
             {
                 action = InputAction.Action.NUp;
             }
@@ -145,7 +145,7 @@ public class UnitController : MonoBehaviour
         }
         else if (buttonType == ButtonHandler.ButtonType.Down)
         {
-            if (n == "N")
+            if (prefix == "N")
             {
                 action = InputAction.Action.NDown;
             }
@@ -156,7 +156,7 @@ public class UnitController : MonoBehaviour
         }
         else if (buttonType == ButtonHandler.ButtonType.Right)
         {
-            if (n == "N")
+            if (prefix == "N")
             {
                 action = InputAction.Action.NRight;
             }
@@ -167,7 +167,7 @@ public class UnitController : MonoBehaviour
         }
         else if (buttonType == ButtonHandler.ButtonType.Left)
         {
-            if (n == "N")
+            if (prefix == "N")
             {
                 action = InputAction.Action.NLeft;
             }

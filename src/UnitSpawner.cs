@@ -26,8 +26,8 @@ public class UnitSpawner : MonoBehaviour
 
     public GameObject SpawnPoliceNotice()
     {
-        GameObject noticePrefab = Instantiate(Resources.Load("Prefabs/Notice", typeof(GameObject))) as GameObject;
-        return noticePrefab;
+        GameObject notice = Instantiate(Resources.Load("Prefabs/Notice", typeof(GameObject))) as GameObject;
+        return notice;
     }
 
     public GameObject SpawnCoin()
