@@ -22,8 +22,8 @@ public class LegSpriteController : MonoBehaviour
 		{
 			yield return new WaitForSeconds(0.1f);
 
-			openLeg.enabled = openLeg.enabled ? false : true;
-			closedLeg.enabled = closedLeg.enabled ? false : true;
+			openLeg.enabled = !openLeg.enabled;
+			closedLeg.enabled = !closedLeg.enabled;
 		}
 	}
 
