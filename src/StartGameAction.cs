@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Serializable so Unity can store instances in the Inspector.
+/// Serializable so BinaryFormatter can send it.
 /// </summary>
 [System.Serializable]
 public class StartGameAction
